@@ -662,7 +662,7 @@ public class Simulator : MonoBehaviour
     }
 
     /// <summary>
-    /// Both branches return CREATION_LEFT, so every unit enters from the left.
+    /// Draws a side: units enter from the left or from the right.
     /// </summary>
     public virtual float GetSubmarineX(GameObject objectRef)
     {
@@ -670,7 +670,7 @@ public class Simulator : MonoBehaviour
 
         if (side == SIDE_LEFT)
             return CREATION_LEFT;
-        return CREATION_LEFT;
+        return CREATION_RIGHT;
     }
 
     public virtual float GetSubmarineY()

@@ -31,11 +31,11 @@ public class SquadronManager : MonoBehaviour
 	
 	public virtual void Think ()
 	{
-		// Range with ints excludes 100, so 71..99 and 31..70 both start a vertical loop, and 0..30
-		// (about 31%) starts going down.
+		// Range with ints excludes 100, so 71..99 starts a horizontal loop, 31..70 a vertical loop,
+		// and 0..30 (about 31%) starts going down.
 		var random = UnityEngine.Random.Range(0,100);
 		if(random > 70) {
-			StartCoroutine(LaunchVLooping(0));
+			StartCoroutine(LaunchHLooping(0));
 		} else if(random > 30)
 		{
 			StartCoroutine(LaunchVLooping(0));
