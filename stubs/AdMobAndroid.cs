@@ -1,6 +1,6 @@
 // Stand-in for the AdMob Android plugin, an ad service that can't run here. It shows nothing: it
 // remembers the banner it was asked for, loads a requested interstitial at once, and counts showings.
-public enum AdMobAdPlacement { BOTTOM_CENTER, TOP_CENTER }
+public enum AdMobAdPlacement { BOTTOM_CENTER }
 
 public enum AdMobAndroidAd { ADSIZE_BANNER }
 

@@ -262,8 +262,8 @@ namespace UnityEngine
 					}
 					else
 					{
-						SendAll(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
-						SendAll(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
+						SendAll(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject });
+						SendAll(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
 					}
 				}
 			overlaps = now;
@@ -309,7 +309,7 @@ namespace UnityEngine
 				if (near <= far && near <= best)
 				{
 					best = near;
-					hitInfo = new RaycastHit { collider = c, distance = near };
+					hitInfo = new RaycastHit { collider = c };
 				}
 			}
 			return hitInfo.collider != null;

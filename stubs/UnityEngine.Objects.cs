@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj) { Host.DestroyNow(obj); }
 		public static void Destroy(Object obj, float t) { Host.DestroyLater(obj, t); }
@@ -94,8 +93,6 @@ namespace UnityEngine
 		public readonly Transform transform;
 		internal bool activeSelf = true, prefab;
 		internal readonly List<Component> components = new List<Component>();
-
-		public GameObject() : this("GameObject") { }
 
 		public GameObject(string name)
 		{
@@ -291,7 +288,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
 	}
 
 	public class Material : Object

@@ -8,13 +8,8 @@ public class GunTests
 {
 	static void Hold(float x, float y, int frames)
 	{
-		Scene.Touch(TouchPhase.Began, x, y);
-		Host.Step(Scene.FRAME);
-		for (int i = 1; i < frames; i++)
-		{
-			Scene.Touch(TouchPhase.Stationary, x, y);
-			Host.Step(Scene.FRAME);
-		}
+		Drag(TouchPhase.Began, x, y);
+		for (int i = 1; i < frames; i++) Drag(TouchPhase.Stationary, x, y);
 	}
 
 	[Fact]
@@ -75,6 +70,12 @@ public class GunTests
 		}
 	}
 
+	static void Drag(TouchPhase phase, float x, float y)
+	{
+		Scene.Touch(phase, x, y);
+		Host.Step(Scene.FRAME);
+	}
+
 	[Fact]
 	public void DraggingTurnsBothObjectsWithinTheirBounds()
 	{
@@ -95,29 +96,23 @@ public class GunTests
 		Transform turret = drag.objectToRotate.transform, cannon = drag.objectToRotate2.transform;
 		Host.Step(Scene.FRAME);
 
-		Scene.Touch(TouchPhase.Began, 0, 0);
-		Host.Step(Scene.FRAME);
-		Scene.Touch(TouchPhase.Moved, -50, 0);
-		Host.Step(Scene.FRAME);
+		Drag(TouchPhase.Began, 0, 0);
+		Drag(TouchPhase.Moved, -50, 0);
 		Assert.Equal(5, turret.localEulerAngles.z, 3);
 		Assert.Equal(355, cannon.localEulerAngles.y, 3);
-		Scene.Touch(TouchPhase.Moved, -1000, 0);
-		Host.Step(Scene.FRAME);
+		Drag(TouchPhase.Moved, -1000, 0);
 		Assert.Equal(30, turret.localEulerAngles.z, 3);
 		Assert.Equal(330, cannon.localEulerAngles.y, 3);
 
 		drag.DisableRotation();
-		Scene.Touch(TouchPhase.Moved, -900, 0);
-		Host.Step(Scene.FRAME);
+		Drag(TouchPhase.Moved, -900, 0);
 		Assert.Equal(30, turret.localEulerAngles.z, 3);
 		drag.EnabledRotation();
-		Scene.Touch(TouchPhase.Moved, -900, 0);
-		Host.Step(Scene.FRAME);
+		Drag(TouchPhase.Moved, -900, 0);
 		Assert.Equal(20, turret.localEulerAngles.z, 3);
 		Assert.Equal(340, cannon.localEulerAngles.y, 3);
 
-		Scene.Touch(TouchPhase.Moved, -900, 200);
-		Host.Step(Scene.FRAME);
+		Drag(TouchPhase.Moved, -900, 200);
 		Assert.Equal(10, turret.localEulerAngles.x, 3);
 		Assert.Equal(0, turret.localEulerAngles.z, 3);
 	}

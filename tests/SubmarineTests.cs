@@ -5,10 +5,12 @@ using Object = UnityEngine.Object;
 
 public class SubmarineTests
 {
-	/// <summary>A squadron of the level scene, spawned as the Simulator spawns one, heading right. Its tricks are
-	/// left to the level test: here it does not think.</summary>
-	static SquadronManager Spawn(GameObject prefab, float x = -25)
+	/// <summary>A squadron of the level scene, spawned into a level at play as the Simulator spawns one, heading
+	/// right. Its tricks are left to the level test: here it does not think.</summary>
+	static SquadronManager Spawn(System.Func<Simulator, GameObject> pick, float x = -25)
 	{
+		GameObject prefab = pick(Scene.Level(1));
+		Scene.Run(1);
 		var squadron = (SquadronManager)((GameObject)Object.Instantiate(prefab, new Vector3(x, 2, 0), Quaternion.identity)).GetComponent(typeof(SquadronManager));
 		squadron.SquadronDirection(GameManager.DIRECTION_RIGHT);
 		squadron.SetLeader(GameManager.DIRECTION_RIGHT);
@@ -23,10 +25,7 @@ public class SubmarineTests
 	[Fact]
 	public void SubmarineIsHitKilledSinksAndIsDestroyedAtTheSurface()
 	{
-		Simulator simulator = Scene.Level(1);
-		Scene.Run(1);
-		Submarine submarine = Spawn(simulator.submarine_0).planes[0];
-		Scene.Run(Scene.FRAME);
+		Submarine submarine = Spawn(level => level.submarine_0).planes[0];
 		float x = submarine.transform.position.x;
 		Scene.Run(1);
 		Assert.Equal(x + submarine.currentSpeed, submarine.transform.position.x, 2);
@@ -53,9 +52,7 @@ public class SubmarineTests
 	[Fact]
 	public void SubmarineTurnsBackAtTheBounds()
 	{
-		Simulator simulator = Scene.Level(1);
-		Scene.Run(1);
-		Submarine submarine = Spawn(simulator.submarine_0, Simulator.BOUND_RIGHT + 1).planes[0];
+		Submarine submarine = Spawn(level => level.submarine_0, Simulator.BOUND_RIGHT + 1).planes[0];
 		Scene.Run(Scene.FRAME * 2);
 		Assert.Equal(GameManager.DIRECTION_LEFT, submarine.currentDirection);
 		Assert.Equal(180, submarine.transform.localEulerAngles.y, 3);
@@ -67,10 +64,7 @@ public class SubmarineTests
 	[Fact]
 	public void SmokeOnTheFirstHitAndOnMultiplesOfThreeAndBossHitsScore()
 	{
-		Simulator simulator = Scene.Level(1);
-		Scene.Run(1);
-		Submarine boss = Spawn(simulator.boss_1).planes[0];
-		Scene.Run(Scene.FRAME);
+		Submarine boss = Spawn(level => level.boss_1).planes[0];
 		Simulator.SCORE_BONUS = 2;
 		int score = Simulator.desireScore;
 		boss.ReceivingImpact(0);
@@ -88,10 +82,7 @@ public class SubmarineTests
 	[Fact]
 	public void BigBombHitsEverySubmarineForOneFrame()
 	{
-		Simulator simulator = Scene.Level(1);
-		Scene.Run(1);
-		SquadronManager squadron = Spawn(simulator.submarine_1);
-		Scene.Run(Scene.FRAME);
+		SquadronManager squadron = Spawn(level => level.submarine_1);
 		Simulator.bigBomb = Simulator.bigBombFirst = true;
 		Scene.Run(Scene.FRAME * 3);
 		Assert.False(Simulator.bigBomb);
@@ -101,10 +92,7 @@ public class SubmarineTests
 	[Fact]
 	public void SubmarineDivesThenClimbsBackLevel()
 	{
-		Simulator simulator = Scene.Level(1);
-		Scene.Run(1);
-		Submarine submarine = Spawn(simulator.submarine_0).planes[0];
-		Scene.Run(Scene.FRAME);
+		Submarine submarine = Spawn(level => level.submarine_0).planes[0];
 		float y = submarine.transform.position.y;
 		submarine.LaunchGoUpDown();
 		Assert.True(submarine.IsGoingDown());
@@ -138,9 +126,7 @@ public class SubmarineTests
 	[Fact]
 	public void SquadronLeadsAndFallsOnlyWithItsLastCraftLeavingThePowerUp()
 	{
-		Simulator simulator = Scene.Level(1);
-		Scene.Run(1);
-		SquadronManager squadron = Spawn(simulator.submarine_bonus, 25);
+		SquadronManager squadron = Spawn(level => level.submarine_bonus, 25);
 		squadron.SquadronDirection(GameManager.DIRECTION_LEFT);
 		squadron.SetLeader(GameManager.DIRECTION_LEFT);
 		Assert.Same(squadron.planes[1], squadron.squadronLeader);
