@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 const float STEP = 1 / 30f;
 int level = args.Length > 0 ? int.Parse(args[0]) : 1;
 float seconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 60;
-float elapsed = 0, nextHit = 0;
+float elapsed = 0, nextHit = 0, levelStart = 0;
 int lastState = -1, lastScore = -1;
 var seen = new HashSet<Object>();
 
@@ -19,7 +19,7 @@ void Load(string scene)
 {
 	Say("scene " + scene + ", level " + GameManager.currentLevel);
 	if (scene == GameManager.SCENE_LEVEL) LevelScene.Build();
-	nextHit = 0;
+	nextHit = levelStart = Time.time;
 }
 
 GameManager.Initialize();
@@ -30,8 +30,9 @@ Load(GameManager.SCENE_LEVEL);
 for (; elapsed < seconds; elapsed += STEP)
 {
 	// The player holds a touch on the gun's trigger from 3 s to 4 s of each level.
-	if (Time.time >= 3 && Time.time < 4)
-		Input.touches = new[] { new Touch { phase = Time.time < 3 + STEP ? TouchPhase.Began : TouchPhase.Stationary, position = new Vector2(0, 12) } };
+	float levelTime = Time.time - levelStart;
+	if (levelTime >= 3 && levelTime < 4)
+		Input.touches = new[] { new Touch { phase = levelTime < 3 + STEP ? TouchPhase.Began : TouchPhase.Stationary, position = new Vector2(0, 12) } };
 	Host.Step(STEP);
 
 	if (Simulator.state != lastState)

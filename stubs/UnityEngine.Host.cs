@@ -43,15 +43,21 @@ namespace UnityEngine
 		/// <summary>Empties the scene and the schedules, and sets the clock back to 0.</summary>
 		public static void Reset()
 		{
+			Clear();
+			clock = 0;
+			Time.time = 0;
+			Time.frameCount = 0;
+		}
+
+		// A scene change: every object goes, with its invokes and coroutines; the clock runs on.
+		static void Clear()
+		{
 			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
 			pending.Clear();
 			invokes.Clear();
 			coroutines.Clear();
 			doomed.Clear();
 			overlaps.Clear();
-			clock = 0;
-			Time.time = 0;
-			Time.frameCount = 0;
 			levelToLoad = null;
 		}
 
@@ -88,7 +94,7 @@ namespace UnityEngine
 			if (levelToLoad != null)
 			{
 				string level = levelToLoad;
-				Reset();
+				Clear();
 				sceneBuilder?.Invoke(level);
 			}
 		}
