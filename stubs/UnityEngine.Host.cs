@@ -236,26 +236,16 @@ namespace UnityEngine
 				c.gameObject.components.Remove(c);
 		}
 
-		internal static List<Collider> Colliders()
-		{
-			var list = new List<Collider>();
-			foreach (GameObject go in objects)
-				if (go.live && go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is Collider k) list.Add(k);
-			return list;
-		}
-
 		/// <summary>Moves bodies by their velocity, then sends a contact to both objects of each pair of boxes that begins to overlap.</summary>
 		static void Simulate(float deltaTime)
 		{
 			foreach (GameObject go in objects)
 				if (go.live && go.activeInHierarchy && go.GetComponent<Rigidbody>() is Rigidbody r)
 					go.transform.position += r.velocity * deltaTime;
-			List<Collider> colliders = Colliders();
+			Collider[] colliders = Object.FindObjectsOfType<Collider>();
 			var now = new HashSet<(Collider, Collider)>();
-			for (int i = 0; i < colliders.Count; i++)
-				for (int j = i + 1; j < colliders.Count; j++)
+			for (int i = 0; i < colliders.Length; i++)
+				for (int j = i + 1; j < colliders.Length; j++)
 				{
 					Collider a = colliders[i], b = colliders[j];
 					if (a.gameObject == b.gameObject || !Overlap(a, b)) continue;
@@ -294,7 +284,7 @@ namespace UnityEngine
 		{
 			hitInfo = default(RaycastHit);
 			float best = maxDistance;
-			foreach (Collider c in Host.Colliders())
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 			{
 				if ((layerMask & 1 << c.gameObject.layer) == 0) continue;
 				Vector3 p = c.transform.position;
