@@ -63,6 +63,10 @@ public class GunTests
 			Scene.Run(Scene.FRAME);
 			Assert.False(onSurface);
 			Assert.Contains("desaparece", log.ToString());
+			var ignoring = (Transform)Object.Instantiate(prefab, new Vector3(0, -12, 0), Quaternion.identity);
+			((Projectile)ignoring.GetComponent(typeof(Projectile))).layerMaskForDissapear = 0;
+			Scene.Run(Scene.FRAME);
+			Assert.True(ignoring);
 		}
 		finally
 		{
@@ -94,6 +98,7 @@ public class GunTests
 		drag.boundsDegreesInXAxis = new Vector2(-30, 30);
 		drag.boundsDegreesInYAxis = new Vector2(-10, 10);
 		Transform turret = drag.objectToRotate.transform, cannon = drag.objectToRotate2.transform;
+		turret.localEulerAngles = new Vector3(-5, 0, 0);
 		Host.Step(Scene.FRAME);
 
 		Drag(TouchPhase.Began, 0, 0);
@@ -103,6 +108,7 @@ public class GunTests
 		Drag(TouchPhase.Moved, -1000, 0);
 		Assert.Equal(30, turret.localEulerAngles.z, 3);
 		Assert.Equal(330, cannon.localEulerAngles.y, 3);
+		Assert.Equal(355, turret.localEulerAngles.x, 3);
 
 		drag.DisableRotation();
 		Drag(TouchPhase.Moved, -900, 0);
@@ -112,8 +118,12 @@ public class GunTests
 		Assert.Equal(20, turret.localEulerAngles.z, 3);
 		Assert.Equal(340, cannon.localEulerAngles.y, 3);
 
+		// The tilt is bounded around the starting -5 degrees, and the two axes hold together.
 		Drag(TouchPhase.Moved, -900, 200);
-		Assert.Equal(10, turret.localEulerAngles.x, 3);
-		Assert.Equal(0, turret.localEulerAngles.z, 3);
+		Assert.Equal(5, turret.localEulerAngles.x, 3);
+		Assert.Equal(20, turret.localEulerAngles.z, 3);
+		Drag(TouchPhase.Moved, -1200, 200);
+		Assert.Equal(5, turret.localEulerAngles.x, 3);
+		Assert.Equal(30, turret.localEulerAngles.z, 3);
 	}
 }

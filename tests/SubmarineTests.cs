@@ -101,6 +101,13 @@ public class SubmarineTests
 		submarine.LaunchGoUpDown();
 		Scene.Run(1);
 		Assert.InRange(submarine.transform.eulerAngles.z, 5, 30);
+
+		// GoDown climbs back after 10 s and levels the hull 3 s later, here from a dive's tilt of -25 degrees.
+		Scene.Run(5);
+		submarine.GoDown();
+		Scene.Run(12.5f);
+		submarine.transform.localEulerAngles = new Vector3(0, submarine.transform.localEulerAngles.y, -25);
+		Assert.True(Scene.RunUntil(() => submarine.transform.localEulerAngles.x == 0 && submarine.transform.localEulerAngles.z == 0, 1));
 	}
 
 	[Fact]

@@ -21,10 +21,10 @@ public class Projectile : MonoBehaviour {
 		Debug.Log ("OnTriggerEnter");
 		// A layer is in a mask when bit 1 << layer is set. For example, layer 8 tests bit value
 		// 256.
-		if ((layerMaskForDissapear.value & 1 << collision.gameObject.layer) == 0) {
+		if ((layerMaskForExplosion.value & 1 << collision.gameObject.layer) != 0) {
 			Debug.Log ("A");
 			Explote ();
-		} else if ((layerMaskForExplosion.value & 1 << collision.gameObject.layer) == 0) {
+		} else if ((layerMaskForDissapear.value & 1 << collision.gameObject.layer) != 0) {
 			Debug.Log ("B");
 			Dissapear ();
 		}

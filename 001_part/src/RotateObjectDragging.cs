@@ -23,16 +23,16 @@ public class RotateObjectDragging : MultiTouchListener
 	// Use this for initialization
 	void Start () {
 		Initialize ();
-		// Bounds are relative to the angles read at Start. Horizontal bounds are based on initial
-		// y and vertical bounds on initial x.
+		// Bounds are relative to the angles read at Start, taken in -180..180 like the angles they
+		// clamp. Horizontal bounds are based on initial y and vertical bounds on initial x.
 		initialRotation = objectToRotate.transform.eulerAngles;
 		rotationDisabled = false;
 		
-		xBounds.x = initialRotation.y + boundsDegreesInXAxis.x;
-		xBounds.y = initialRotation.y + boundsDegreesInXAxis.y;
+		xBounds.x = Math.GetAngleToPosAndNeg(initialRotation.y) + boundsDegreesInXAxis.x;
+		xBounds.y = Math.GetAngleToPosAndNeg(initialRotation.y) + boundsDegreesInXAxis.y;
 		
-		yBounds.x = initialRotation.x + boundsDegreesInYAxis.x;
-		yBounds.y = initialRotation.x + boundsDegreesInYAxis.y;
+		yBounds.x = Math.GetAngleToPosAndNeg(initialRotation.x) + boundsDegreesInYAxis.x;
+		yBounds.y = Math.GetAngleToPosAndNeg(initialRotation.x) + boundsDegreesInYAxis.y;
 		
 		// Placeholder reference until the first touch on objectWithCollider replaces it with a
 		// screen position.
@@ -75,12 +75,11 @@ public class RotateObjectDragging : MultiTouchListener
 					// keeps it.
 					float currentDegree = Math.GetAngleToPosAndNeg(currentRotationFromLocalAxis.z);
 					float currentDegree2 = Math.GetAngleToPosAndNeg(currentRotationFromLocalAxis2.y);
-					// The z angle of the first object is clamped with the horizontal bounds; the
-					// other two axes are reset to 0.
+					// The z angle of the first object is clamped with the horizontal bounds, its y
+					// is reset to 0 and its x tilt kept.
 					currentDegree = Mathf.Clamp(currentDegree, xBounds.x, xBounds.y);
 					currentRotationFromLocalAxis.z = Math.GetAngleFromPosAndNeg(currentDegree);
 					currentRotationFromLocalAxis.y = 0;
-					currentRotationFromLocalAxis.x = 0;
 					objectToRotate.transform.localEulerAngles = currentRotationFromLocalAxis;
 
 					// The second object's y angle uses the same horizontal bounds, so both objects
@@ -96,15 +95,16 @@ public class RotateObjectDragging : MultiTouchListener
 					float result = 0;
 					
 					result = -differenceY * speedRotationModule;			
+					float horizontalDegree = objectToRotate.transform.localEulerAngles.z;
 					objectToRotate.transform.Rotate (Vector3.left * Time.deltaTime * result);
 					
 					Vector3 currentRotationFromLocalAxis = objectToRotate.transform.localEulerAngles;
 					float currentDegree = Math.GetAngleToPosAndNeg(currentRotationFromLocalAxis.x);
 					currentDegree = Mathf.Clamp(currentDegree, yBounds.x, yBounds.y);				
 					currentRotationFromLocalAxis.x = Math.GetAngleFromPosAndNeg(currentDegree);
-					// Only x is kept here. The y value read back stays, and z is reset to 0, which
-					// also clears the horizontal turn set above.
-					currentRotationFromLocalAxis.z = 0;
+					// Only x is taken from the tilt; y is reset to 0 and z keeps the horizontal turn.
+					currentRotationFromLocalAxis.y = 0;
+					currentRotationFromLocalAxis.z = horizontalDegree;
 					objectToRotate.transform.localEulerAngles = currentRotationFromLocalAxis;
 				}                
 				// Each frame's delta is measured from the previous frame's position, not from

@@ -408,9 +408,13 @@ public class Submarine : MonoBehaviour {
                 else if (currentDirection == GameManager.DIRECTION_LEFT)
                     desireY = 180;
 
-                float currentX = transform.localEulerAngles.x;
+                // X and Z are read in -180..180 and Y within 180 of its target, so each axis
+                // turns the short way.
+                float currentX = Math.GetAngleToPosAndNeg(transform.localEulerAngles.x);
                 float currentY = transform.localEulerAngles.y;
-                float currentZ = transform.localEulerAngles.z;
+                float currentZ = Math.GetAngleToPosAndNeg(transform.localEulerAngles.z);
+                if (currentY - desireY > 180)
+                    currentY -= 360;
 
                 // Each frame moves every axis 5 degrees toward its target, and snaps it once it is
                 // within 11 degrees.
@@ -454,9 +458,8 @@ public class Submarine : MonoBehaviour {
                         yield return null;
                     }
 
-                    // The loop ends as soon as any one axis reaches its target, not only when all
-                    // three have.
-                    if (currentX == 0 || currentY == desireY || currentZ == 0)
+                    // The loop ends once all three axes have reached their targets.
+                    if (currentX == 0 && currentY == desireY && currentZ == 0)
                     {
                         break;
                     }
