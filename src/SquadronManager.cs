@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using System.Collections;
 using UnityEngine;
 
@@ -78,14 +76,14 @@ public class SquadronManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(waitTime);
 		var i = (int) squadronLeaderId;
-		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(planes, null))
+		if(planes == null)
 		{
 			yield break;
 		}
 		for (var count = 0; count < planes.Length; count++ )
 		{
 			// SquadronDestroyed may null planes during the wait, so this is checked on every step.
-			if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(planes, null))
+			if(planes == null)
 			{
 				break;
 			}
