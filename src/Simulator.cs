@@ -136,27 +136,27 @@ public class Simulator : MonoBehaviour
     /// </summary>
     [NonSerialized]
 
-    public static float CREATION_RIGHT = (float)25;
+    public static float CREATION_RIGHT = 25;
 
     [NonSerialized]
 
-    public static float CREATION_LEFT = -(float)25;
+    public static float CREATION_LEFT = -25;
 
     [NonSerialized]
 
-    public static float BOUND_RIGHT = (float)20;
+    public static float BOUND_RIGHT = 20;
 
     [NonSerialized]
 
-    public static float BOUND_LEFT = -(float)20;
+    public static float BOUND_LEFT = -20;
 
     [NonSerialized]
 
-    public static float BOUND_TOP = (float)20;
+    public static float BOUND_TOP = 20;
 
     [NonSerialized]
 
-    public static float BOUND_BOTTOM = (float)10;
+    public static float BOUND_BOTTOM = 10;
 
     [NonSerialized]
 
@@ -314,7 +314,7 @@ public class Simulator : MonoBehaviour
 
         // Takes the first decimal digit of the level modulo 100. With LEVELS_PER_ROUND at 50 the
         // modulus is 100, so level 140 gives 40 and digit 4.
-        bossLevel = bossLevel = CustomTools.GetFirstDecimalDigit(GameManager.currentLevel % (LEVELS_PER_ROUND * 2));
+        bossLevel = CustomTools.GetFirstDecimalDigit(GameManager.currentLevel % (LEVELS_PER_ROUND * 2));
 
         // Digit 4 marks a mini-boss level, e.g. levels 40–49 or 140–149. On those levels
         // GenerateSubmarine spawns boss_4 instead of normal squadrons.
@@ -333,20 +333,19 @@ public class Simulator : MonoBehaviour
             SUBMARINES_LEVEL_LIMIT = (int)(GameManager.currentLevel * 1.5F);
         }
 
-        float A = (float)10;
-        this.sideLeft = -A;
+        this.sideLeft = -10;
         this.sideRight = -this.sideLeft;
-        this.way_0_Y = (float)5;
-        this.way_1_Y = (float)0;
+        this.way_0_Y = 5;
+        this.way_1_Y = 0;
         this.way_2_Y = -1.5F;
-        this.rate = (float)4;
+        this.rate = 4;
         desireScore = GameManager.currentScore;
 
         this.fade.SetColorOn();
 
         // Full bosses arrive 2 s in. Normal spawning also runs on these levels.
         if (isBossLevel && !isMiniBossLevel)
-            this.Invoke("GenerateBoss", (float)2);
+            this.Invoke("GenerateBoss", 2);
 
         nextLevelRequest = false;
         this.loading.Initialize();
@@ -363,7 +362,7 @@ public class Simulator : MonoBehaviour
         allowCheckAchievement = Application.internetReachability != NetworkReachability.NotReachable;
 
         if (allowCheckAchievement)
-            this.InvokeRepeating("CheckAchievement", (float)5, (float)3);
+            this.InvokeRepeating("CheckAchievement", 5, 3);
 
         NUCLEAR_DESTROYED = 0;
         COUNTER_EFFECTIVE = 0;
@@ -386,13 +385,13 @@ public class Simulator : MonoBehaviour
     public virtual void  OnDrawGizmos()
     {
         Gizmos.color = Color.yellow;
-        Gizmos.DrawSphere(new Vector3( BOUND_LEFT,BOUND_TOP,(float)0),(float)1);
-        Gizmos.DrawSphere(new Vector3( BOUND_RIGHT,BOUND_BOTTOM,(float)0),(float)1);
+        Gizmos.DrawSphere(new Vector3( BOUND_LEFT,BOUND_TOP,0),1);
+        Gizmos.DrawSphere(new Vector3( BOUND_RIGHT,BOUND_BOTTOM,0),1);
 
         Gizmos.color = Color.red;
 
-        Gizmos.DrawSphere( new Vector3( CREATION_LEFT, BOUND_TOP - (float)5,(float)0),(float)1);
-        Gizmos.DrawSphere( new Vector3( CREATION_RIGHT, BOUND_BOTTOM + (float)5,(float)0),(float)1);
+        Gizmos.DrawSphere( new Vector3( CREATION_LEFT, BOUND_TOP - 5,0),1);
+        Gizmos.DrawSphere( new Vector3( CREATION_RIGHT, BOUND_BOTTOM + 5,0),1);
     }
 
     /// <summary>
@@ -449,7 +448,7 @@ public class Simulator : MonoBehaviour
             // branch runs every frame after the fade.
             if (this.fade.IsFadeOnCompleted() && !nextLevelRequest)
             {
-                this.Invoke("NextLevel", (float)1);
+                this.Invoke("NextLevel", 1);
                 nextLevelRequest = true;
                 this.loading.Visible();
                 this.levelInfo.SetText(TextLibrary.GetString(TextLibrary.TEXT_LEVEL) + " " + (GameManager.currentLevel + 1));
@@ -498,35 +497,35 @@ public class Simulator : MonoBehaviour
                 {
 
                     case 0:
-                        currentSubma = (GameObject)Instantiate(submarine_0, new Vector3(GetSubmarineX(submarine_0), GetSubmarineY(), (float)0), Quaternion.identity);
+                        currentSubma = (GameObject)Instantiate(submarine_0, new Vector3(GetSubmarineX(submarine_0), GetSubmarineY(), 0), Quaternion.identity);
                         squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                         SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                         SUBMARINES_GENERATED += squadronMgr.planes.Length;
                         break;
 
                     case 1:
-                        currentSubma = (GameObject)Instantiate(submarine_1, new Vector3(GetSubmarineX(submarine_1), GetSubmarineY(), (float)0), Quaternion.identity);
+                        currentSubma = (GameObject)Instantiate(submarine_1, new Vector3(GetSubmarineX(submarine_1), GetSubmarineY(), 0), Quaternion.identity);
                         squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                         SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                         SUBMARINES_GENERATED += squadronMgr.planes.Length;
                         break;
 
                     case 2:
-                        currentSubma = (GameObject)Instantiate(submarine_2, new Vector3(GetSubmarineX(submarine_2), GetSubmarineY(), (float)0), Quaternion.identity);
+                        currentSubma = (GameObject)Instantiate(submarine_2, new Vector3(GetSubmarineX(submarine_2), GetSubmarineY(), 0), Quaternion.identity);
                         squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                         SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                         SUBMARINES_GENERATED += squadronMgr.planes.Length;
                         break;
 
                     case 3:
-                        currentSubma = (GameObject)Instantiate(submarine_2, new Vector3(GetSubmarineX(submarine_2), GetSubmarineY(), (float)0), Quaternion.identity);
+                        currentSubma = (GameObject)Instantiate(submarine_2, new Vector3(GetSubmarineX(submarine_2), GetSubmarineY(), 0), Quaternion.identity);
                         squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                         SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                         SUBMARINES_GENERATED += squadronMgr.planes.Length;
                         break;
 
                     case 4:
-                        currentSubma = (GameObject)Instantiate(submarine_2, new Vector3(GetSubmarineX(submarine_2), GetSubmarineY(), (float)0), Quaternion.identity);
+                        currentSubma = (GameObject)Instantiate(submarine_2, new Vector3(GetSubmarineX(submarine_2), GetSubmarineY(), 0), Quaternion.identity);
                         squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                         SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                         SUBMARINES_GENERATED += squadronMgr.planes.Length;
@@ -534,8 +533,8 @@ public class Simulator : MonoBehaviour
 
                     case 5:
                     case 6:
-                        currentSubma = (GameObject)Instantiate(submarine_bonus, new Vector3(GetSubmarineX(submarine_1), GetSubmarineY(), (float)0), Quaternion.identity);
-                        squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager)); ;
+                        currentSubma = (GameObject)Instantiate(submarine_bonus, new Vector3(GetSubmarineX(submarine_1), GetSubmarineY(), 0), Quaternion.identity);
+                        squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
 
                         SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                         SUBMARINES_GENERATED += squadronMgr.planes.Length;
@@ -545,7 +544,7 @@ public class Simulator : MonoBehaviour
                     // not count toward SUBMARINES_LEVEL_LIMIT.
                     case 10:
 
-                        currentSubma = (GameObject)Instantiate(boss_4, new Vector3(GetSubmarineX(boss_4), GetSubmarineY(), (float)0), Quaternion.identity);
+                        currentSubma = (GameObject)Instantiate(boss_4, new Vector3(GetSubmarineX(boss_4), GetSubmarineY(), 0), Quaternion.identity);
                         squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                         break;
                 }
@@ -578,7 +577,7 @@ public class Simulator : MonoBehaviour
         {
             case 1:
 
-                currentSubma = (GameObject)Instantiate(boss_1, new Vector3(GetSubmarineX(boss_1), way_0_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_1, new Vector3(GetSubmarineX(boss_1), way_0_Y, 0), Quaternion.identity);
                 squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                 SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                 SUBMARINES_GENERATED += squadronMgr.planes.Length;
@@ -587,7 +586,7 @@ public class Simulator : MonoBehaviour
 
             case 2:
 
-                currentSubma = (GameObject)Instantiate(boss_2, new Vector3(GetSubmarineX(boss_2), way_0_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_2, new Vector3(GetSubmarineX(boss_2), way_0_Y, 0), Quaternion.identity);
                 squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                 SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                 SUBMARINES_GENERATED += squadronMgr.planes.Length;
@@ -596,7 +595,7 @@ public class Simulator : MonoBehaviour
 
             case 3:
 
-                currentSubma = (GameObject)Instantiate(boss_3, new Vector3(GetSubmarineX(boss_3), way_0_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_3, new Vector3(GetSubmarineX(boss_3), way_0_Y, 0), Quaternion.identity);
                 squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                 SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                 SUBMARINES_GENERATED += squadronMgr.planes.Length;
@@ -605,7 +604,7 @@ public class Simulator : MonoBehaviour
 
             case 4:
 
-                currentSubma = (GameObject)Instantiate(boss_4, new Vector3(GetSubmarineX(boss_4), way_0_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_4, new Vector3(GetSubmarineX(boss_4), way_0_Y, 0), Quaternion.identity);
                 squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                 SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                 SUBMARINES_GENERATED += squadronMgr.planes.Length;
@@ -614,7 +613,7 @@ public class Simulator : MonoBehaviour
 
             case 5:
 
-                currentSubma = (GameObject)Instantiate(boss_5, new Vector3(GetSubmarineX(boss_5), way_0_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_5, new Vector3(GetSubmarineX(boss_5), way_0_Y, 0), Quaternion.identity);
                 squadronMgr = (SquadronManager)currentSubma.GetComponent(typeof(SquadronManager));
                 SUBMARINES_ACTIVES += squadronMgr.planes.Length;
                 SUBMARINES_GENERATED += squadronMgr.planes.Length;
@@ -623,27 +622,27 @@ public class Simulator : MonoBehaviour
 
             case 6:
 
-                currentSubma = (GameObject)Instantiate(boss_6, new Vector3(GetSubmarineX(boss_6), way_2_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_6, new Vector3(GetSubmarineX(boss_6), way_2_Y, 0), Quaternion.identity);
                 break;
 
             case 7:
 
-                currentSubma = (GameObject)Instantiate(boss_7, new Vector3(GetSubmarineX(boss_7), way_2_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_7, new Vector3(GetSubmarineX(boss_7), way_2_Y, 0), Quaternion.identity);
                 break;
 
             case 8:
 
-                currentSubma = (GameObject)Instantiate(boss_8, new Vector3(GetSubmarineX(boss_8), way_2_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_8, new Vector3(GetSubmarineX(boss_8), way_2_Y, 0), Quaternion.identity);
                 break;
 
             case 9:
 
-                currentSubma = (GameObject)Instantiate(boss_9, new Vector3(GetSubmarineX(boss_9), way_2_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_9, new Vector3(GetSubmarineX(boss_9), way_2_Y, 0), Quaternion.identity);
                 break;
 
             case 10:
 
-                currentSubma = (GameObject)Instantiate(boss_10, new Vector3(GetSubmarineX(boss_10), way_2_Y, (float)0), Quaternion.identity);
+                currentSubma = (GameObject)Instantiate(boss_10, new Vector3(GetSubmarineX(boss_10), way_2_Y, 0), Quaternion.identity);
                 break;
 
         }
@@ -686,12 +685,12 @@ public class Simulator : MonoBehaviour
         else if (status == WAY_1)
             return UnityEngine.Random.Range(this.way_1_Y, this.way_2_Y);
         else
-            return UnityEngine.Random.Range(this.way_2_Y, this.way_2_Y + (float)2);
+            return UnityEngine.Random.Range(this.way_2_Y, this.way_2_Y + 2);
     }
 
     public virtual void  RequestSaveProgress()
     {
-        Invoke("SaveProgress", (float)2);
+        Invoke("SaveProgress", 2);
     }
 
     /// <summary>
@@ -701,7 +700,7 @@ public class Simulator : MonoBehaviour
     public virtual void  RequestFinishLevel()
     {
         requestFinishLevel = true;
-        Invoke("FinishLevel", (float)8);
+        Invoke("FinishLevel", 8);
     }
 
     public virtual void  FinishLevel()
@@ -759,9 +758,9 @@ public class Simulator : MonoBehaviour
         GraphicsInterface.showGameOver = true;
 
         if (GameManager.currentScore > GameManager.rankedScore)
-            this.Invoke("Retry", (float)4);
+            this.Invoke("Retry", 4);
         else
-            this.Invoke("Retry", (float)4);
+            this.Invoke("Retry", 4);
     }
 
     public virtual void  Post()

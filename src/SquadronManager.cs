@@ -11,7 +11,7 @@ public class SquadronManager : MonoBehaviour
 	public bool isBonus ;
 	public GameObject powObject ;
 	private bool allowTricks ;
-	private object squadronLeaderId ;
+	private int squadronLeaderId ;
 	public int numOfPlanes ;
 	public virtual void Start ()
 	{
@@ -46,7 +46,7 @@ public class SquadronManager : MonoBehaviour
 	public virtual IEnumerator LaunchHLooping ( float waitTime )
 	{
 		yield return new WaitForSeconds(waitTime);
-		var i = (int) squadronLeaderId;
+		var i = squadronLeaderId;
 		// This starts at the leader and walks down through the indices, wrapping at both ends. It
 		// runs planes.Length steps, so each slot is visited once; for example, leader 0 of 3 gives
 		// 0, 2, 1.
@@ -75,7 +75,7 @@ public class SquadronManager : MonoBehaviour
 	public virtual IEnumerator LaunchVLooping ( float waitTime )
 	{
 		yield return new WaitForSeconds(waitTime);
-		var i = (int) squadronLeaderId;
+		var i = squadronLeaderId;
 		if(planes == null)
 		{
 			yield break;
@@ -106,7 +106,7 @@ public class SquadronManager : MonoBehaviour
 	
 	public virtual IEnumerator LaunchGoingDown ( float waitTime )
 	{
-		var i = (int) squadronLeaderId;
+		var i = squadronLeaderId;
 		for (var count = 0; count < planes.Length; count++ )
 		{
 			if(i >= planes.Length)
@@ -140,7 +140,7 @@ public class SquadronManager : MonoBehaviour
 			{
 				// Z is forced to 0 so the power-up sits on the play plane.
 				var position = new Vector3(plane.gameObject.transform.position.x,plane.gameObject.transform.position.y,0);
-				var go = (GameObject) Instantiate(powObject, position, new Quaternion(0,-0.5f,0,0));
+				Instantiate(powObject, position, new Quaternion(0,-0.5f,0,0));
 			}
 			this.SquadronDestroyed();
 		}
@@ -183,7 +183,7 @@ public class SquadronManager : MonoBehaviour
 		var i = 0;
 		for ( ; i < planes.Length; i++ )
 		{
-			if(direction.Equals(GameManager.DIRECTION_RIGHT))
+			if(direction == GameManager.DIRECTION_RIGHT)
 			{
 				planes[i].GoRight();
 			}
@@ -196,7 +196,7 @@ public class SquadronManager : MonoBehaviour
 	
 	public virtual void SetLeader ( int direction )
 	{
-		if(direction.Equals(GameManager.DIRECTION_RIGHT))
+		if(direction == GameManager.DIRECTION_RIGHT)
 		{
 			squadronLeaderId = 0;
 		}
@@ -205,7 +205,7 @@ public class SquadronManager : MonoBehaviour
 			squadronLeaderId = planes.Length - 1;
 		}
 		// Right picks index 0 as leader, left picks the last index.
-		squadronLeader = planes[(int) squadronLeaderId];
+		squadronLeader = planes[squadronLeaderId];
 	}
 	
 	public virtual void Main ()

@@ -100,7 +100,7 @@ public class Submarine : MonoBehaviour {
 
                 // While the big bomb flag stays set, this runs every frame, taking one point of
                 // endurance per frame until the submarine dies.
-                if (Simulator.bigBomb && Simulator.bigBomb)
+                if (Simulator.bigBomb)
                     ReceivingImpact(transform.position.x);
 
             }
@@ -313,7 +313,7 @@ public class Submarine : MonoBehaviour {
                     point = Simulator.SCORE_SUBMARINE;
                 }
 
-                GameObject e = (GameObject)Instantiate(effectExplosion, posImpact, transform.rotation);
+                Instantiate(effectExplosion, posImpact, transform.rotation);
 
                 if (squadron != null)
                     squadron.PlaneShotDown(this);
@@ -344,7 +344,7 @@ public class Submarine : MonoBehaviour {
     {
         if (collision.gameObject.tag == "surface")
         {
-            GameObject ewf = (GameObject)Instantiate(effectExplosionWater, transform.position, transform.rotation);
+            Instantiate(effectExplosionWater, transform.position, transform.rotation);
             
             EffectManager.PlaySound(SoundsLibrary.EXPLOSION_WATER_SURFACE);
 

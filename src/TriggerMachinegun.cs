@@ -27,7 +27,6 @@ public class TriggerMachinegun : MultiTouchListener {
 	{
 		if (customTouch.objectTouched.Equals(objectWithCollider)) {
 			machineGunController.LaunchProjectile ();
-            AudioSource audio = GetComponent<AudioSource>();
 		}
 	}
 
