@@ -8,12 +8,10 @@ public class GIUButtonsGroup : MonoBehaviour {
     private Vector2 initLocation;
     private Vector2 finalLocation;
     private float offset;
-    private float speedInOut;
-
     /// <summary>
     /// Private fields are not serialized by Unity, so this value is the one used.
     /// </summary>
-    public GIUButtonsGroup() { speedInOut = 0.1f; }
+    private float speedInOut = 0.1f;
 	
     public virtual void Start()
     {

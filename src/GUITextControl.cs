@@ -6,8 +6,6 @@ public class GUITextControl : MonoBehaviour {
     public int textID;
     public bool visble;
 
-    public GUITextControl() {}
-
     /// <summary>
     /// Not a Unity callback, so the owner must call it. Text is still set when the object is made
     /// inactive.

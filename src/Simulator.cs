@@ -865,8 +865,4 @@ public class Simulator : MonoBehaviour
     {
         print("laaaaaaanzo bonus");
     }
-
-    public virtual void  Main()
-    {
-    }
 }

@@ -45,9 +45,4 @@ public class SoundsLibrary : MonoBehaviour
 
     [NonSerialized]
     public static int MUSIC_MAIN_MENU;
-
-    public virtual void  Main()
-    {
-    }
-
 }

@@ -207,13 +207,4 @@ public class SquadronManager : MonoBehaviour
 		// Right picks index 0 as leader, left picks the last index.
 		squadronLeader = planes[squadronLeaderId];
 	}
-	
-	public virtual void Main ()
-	{
-	}
-	
-	public SquadronManager () 
-	{
-		IQ = 5;
-	}
 }
