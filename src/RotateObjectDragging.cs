@@ -17,7 +17,7 @@ public class RotateObjectDragging : MultiTouchListener
 	
 	private Vector2 xBounds, yBounds;
 	private Vector3 preRotationRef;
-	private Vector3 currentRotation;
+	private Vector3 currentTouchPosition;
 	private Vector3 initialRotation;
 	private bool rotationDisabled;
 	// Use this for initialization
@@ -45,7 +45,7 @@ public class RotateObjectDragging : MultiTouchListener
 			// Resets the drag origin so the first Touching delta starts from this touch and not
 			// from an older drag.
 			preRotationRef = customTouch.position;
-			currentRotation = preRotationRef;
+			currentTouchPosition = preRotationRef;
 		}
 	}
 
@@ -53,11 +53,11 @@ public class RotateObjectDragging : MultiTouchListener
 	{
 		if (!rotationDisabled) {
 			if (customTouch.objectTouched.Equals(objectWithCollider)) {
-				currentRotation = customTouch.position;								
+				currentTouchPosition = customTouch.position;								
 				
-				float differenceX = currentRotation.x - preRotationRef.x;				
-				float differenceY = currentRotation.y - preRotationRef.y;
-				float differenceZ = currentRotation.z - preRotationRef.z;
+				float differenceX = currentTouchPosition.x - preRotationRef.x;				
+				float differenceY = currentTouchPosition.y - preRotationRef.y;
+				float differenceZ = currentTouchPosition.z - preRotationRef.z;
 				
 				if (xAxis && differenceX != 0){
 					float result = 0;
@@ -109,7 +109,7 @@ public class RotateObjectDragging : MultiTouchListener
 				}                
 				// Each frame's delta is measured from the previous frame's position, not from
 				// where the drag began.
-				preRotationRef = currentRotation;
+				preRotationRef = currentTouchPosition;
 			}
 		}
 	}

@@ -278,7 +278,7 @@ public class Simulator : MonoBehaviour
 
     private bool allowCheckAchievement;
 
-    private int auxScore;
+    private int submittedScore;
 
     /// <summary>
     /// Snapshots score, lives, counters and nuclears at level start, resets the per-level statics
@@ -464,10 +464,10 @@ public class Simulator : MonoBehaviour
 
          
         // Submits the score only when it rises, so there is no call on every frame.
-        if (auxScore < GameManager.currentScore)
+        if (submittedScore < GameManager.currentScore)
         {
             CustomPlayGameServices.SubmitScore(GameManager.currentScore);
-            auxScore = GameManager.currentScore;
+            submittedScore = GameManager.currentScore;
         }
 
     }
@@ -676,13 +676,13 @@ public class Simulator : MonoBehaviour
     {
         // Full boss levels draw only lanes 0–1; other levels can also use the deep lane.
         int limit = (isBossLevel && !isMiniBossLevel) ? 2 : 3;
-        int status = UnityEngine.Random.Range(0, limit);
+        int way = UnityEngine.Random.Range(0, limit);
             
 
         // Lane 0 spans y 5 to 0, lane 1 spans 0 to -1.5, and lane 2 spans -1.5 to 0.5.
-        if (status == WAY_0)
+        if (way == WAY_0)
             return UnityEngine.Random.Range(this.way_0_Y, this.way_1_Y);
-        else if (status == WAY_1)
+        else if (way == WAY_1)
             return UnityEngine.Random.Range(this.way_1_Y, this.way_2_Y);
         else
             return UnityEngine.Random.Range(this.way_2_Y, this.way_2_Y + 2);

@@ -227,15 +227,15 @@ public class Submarine : MonoBehaviour {
         // a starting scale of 1, right gives -1.
         if (currentDirection == GameManager.DIRECTION_LEFT)
         {
-            Vector3 scaleX = thisTransform.localScale;
-            scaleX.x = prevScaleX;
-            thisTransform.localScale = scaleX;
+            Vector3 scale = thisTransform.localScale;
+            scale.x = prevScaleX;
+            thisTransform.localScale = scale;
         }
         else if (currentDirection == GameManager.DIRECTION_RIGHT)
         {
-            Vector3 scaleX = thisTransform.localScale;
-            scaleX.x = -prevScaleX;
-            thisTransform.localScale = scaleX;
+            Vector3 scale = thisTransform.localScale;
+            scale.x = -prevScaleX;
+            thisTransform.localScale = scale;
         }
 
     }
