@@ -148,8 +148,7 @@ public class SquadronManager : MonoBehaviour
 	
 	private bool IsSquadronDestroyed ()
 	{
-		var i = 0;
-		for ( ; i < planes.Length; i++ )
+		for (var i = 0; i < planes.Length; i++ )
 		{
 			if(ExistPlane(planes[i]))
 			{
@@ -161,8 +160,7 @@ public class SquadronManager : MonoBehaviour
 	
 	private void SquadronDestroyed ()
 	{
-		var i = 0;
-		for ( ; i < planes.Length; i++ )
+		for (var i = 0; i < planes.Length; i++ )
 		{
 			planes[i] = null;
 		}
@@ -180,8 +178,7 @@ public class SquadronManager : MonoBehaviour
 	
 	public virtual void SquadronDirection ( int direction )
 	{
-		var i = 0;
-		for ( ; i < planes.Length; i++ )
+		for (var i = 0; i < planes.Length; i++ )
 		{
 			if(direction == GameManager.DIRECTION_RIGHT)
 			{
